@@ -132,7 +132,8 @@ public class Play {
 	// Logs in as a player does and waits for the game scene to hold the player.
 	public static User enterGame(string username = "trucker1", string password = "secret1", string flag = "ro") {
 		login(username, password, flag);
-		until(() => SceneManager.GetActiveScene().name == "Game" && User.LOADED_USER && go("CompanyName")?.GetComponent<UILabel>().text == User.companyName);
+		bool ok = Engine.runUntil(() => SceneManager.GetActiveScene().name == "Game" && User.LOADED_USER && go("CompanyName")?.GetComponent<UILabel>().text == User.companyName, 5);
+		Assert.True(ok, SceneManager.GetActiveScene().name + " " + User.LOADED_USER + " [" + go("CompanyName")?.GetComponent<UILabel>().text + "] [" + User.companyName + "] " + (SceneManager.GetActiveScene().name == "LoginPanel" ? message() : "") + Program.show());
 		return find<User>();
 	}
 }
