@@ -138,12 +138,11 @@ public class LoginTests : Play {
 	public void rememberMeOffForgetsTheLogin() {
 		PlayerPrefs.SetString("rememberUsername", "trucker1");
 		PlayerPrefs.SetString("rememberPass", "secret1");
-		login("trucker1", "secret1");
-		run("rememberMe = false");
-		loginScript.canSendLogin = true;
-		run("loginScript.loginLogic");
+		load("LoginPanel");
+		run("languageSelect.selectLanguage ro", "acceptToS = true", "rememberMe = false", "loginScript.loginLogic");
 		Assert.False(PlayerPrefs.HasKey("rememberUsername"));
 		Assert.False(PlayerPrefs.HasKey("rememberPass"));
+		until(() => SceneManager.GetActiveScene().name == "Game");
 	}
 
 	[Fact]

@@ -43,7 +43,8 @@ public class Play {
 
 	public Play() {
 		seed = seed ?? File.ReadAllText(ServerFixture.data);
-		File.WriteAllText(ServerFixture.data, seed);
+		File.WriteAllText(ServerFixture.data + ".test", seed);
+		File.Move(ServerFixture.data + ".test", ServerFixture.data, true);
 		WWW.useProxy(proxy);
 		PlayerPrefs.file = null;
 		Application.quitted = false;
@@ -69,6 +70,7 @@ public class Play {
 
 	public static void load(string scene) {
 		SceneManager.LoadSceneAsync(scene);
+		Engine.frame();
 		Engine.frame();
 	}
 
@@ -113,7 +115,8 @@ public class Play {
 	public static void edit(Action<XElement> change) {
 		XDocument doc = XDocument.Load(ServerFixture.data);
 		change(doc.Root);
-		doc.Save(ServerFixture.data);
+		doc.Save(ServerFixture.data + ".test");
+		File.Move(ServerFixture.data + ".test", ServerFixture.data, true);
 	}
 
 	public static XElement server(XElement root, string name) {
@@ -125,6 +128,8 @@ public class Play {
 	}
 
 	public static void login(string username, string password, string flag = "ro") {
+		loginScript.canSendLogin = true;
+		User.LOADED_USER = false;
 		load("LoginPanel");
 		run("languageSelect.selectLanguage " + flag, "username = " + username, "password = " + password, "acceptToS = true", "loginScript.loginLogic");
 	}

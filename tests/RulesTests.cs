@@ -86,7 +86,7 @@ public class RulesTests : Play {
 
 	[Fact]
 	public void errorSuccessAndAskPopupUseTheGameScene() {
-		load("Game");
+		enterGame();
 		_GLOBAL.error("bad");
 		Assert.Equal(("bad", new Color(0.8f, 0f, 0f)), (popup(), go("PopupText").GetComponent<UILabel>().color));
 		_GLOBAL.success("good");

@@ -51,7 +51,8 @@ public static class GameServer {
 				XElement server = doc.Root.Elements("server").FirstOrDefault(s => s.Attribute("name").Value == request.Host.Host.Split('.')[0]);
 				reply = server == null ? null : answer(server, request.Path.Value, request.Query["reff"], form, context.Connection.RemoteIpAddress.ToString());
 				if (doc.ToString() != before) {
-					doc.Save(data);
+					doc.Save(data + ".new");
+					File.Move(data + ".new", data, true);
 				}
 			}
 			if (reply == null) {

@@ -168,7 +168,7 @@ namespace UnityEngine.SceneManagement {
 	public static class SceneManager {
 		// The host registers how each scene is built.
 		public static Dictionary<string, Action> builders = new Dictionary<string, Action>();
-		static string pending;
+		internal static string pending;
 		static Scene active;
 
 		public static void LoadSceneAsync(string sceneName) {
@@ -179,11 +179,9 @@ namespace UnityEngine.SceneManagement {
 			return active;
 		}
 
-		// On the frame after a load was asked for: the scene's objects go, the new scene is built.
+		// At the end of the frame after a load was asked for: the scene's objects go, the new scene
+		// is built.
 		internal static void loadPending() {
-			if (pending == null) {
-				return;
-			}
 			active.name = pending;
 			pending = null;
 			foreach (GameObject g in GameObject.all.ToArray()) {

@@ -253,7 +253,7 @@ namespace UnityEngine {
 	// The frame loop: one call of frame() runs one frame, as the engine would.
 	public static class Engine {
 		public static void frame() {
-			SceneManagement.SceneManager.loadPending();
+			bool load = SceneManagement.SceneManager.pending != null;
 			Time.advance();
 			List<MonoBehaviour> live = new List<MonoBehaviour>();
 			foreach (GameObject g in GameObject.all.ToArray()) {
@@ -274,6 +274,9 @@ namespace UnityEngine {
 			}
 			MonoBehaviour.runCalls();
 			Input.pressed = null;
+			if (load) {
+				SceneManagement.SceneManager.loadPending();
+			}
 		}
 
 		// Runs frames in real time until done() holds or the time is up; tells which.
