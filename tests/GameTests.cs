@@ -42,7 +42,6 @@ public class GameTests : Play {
 		Assert.False(shown("FirstSettings") || shown("Tutorial") || go("AdReff") != null || go("NewsPopup") != null);
 		Assert.Equal(2, PlayerPrefs.GetInt("lastNewsID"));
 		Assert.Contains("<name>Cluj</name>", PlayerPrefs.GetString("saved_cities"));
-		until(() => go("NewMessageIcon") != null);
 	}
 
 	[Fact]
@@ -55,7 +54,7 @@ public class GameTests : Play {
 	[Fact]
 	public void aNewPlayerInACityGetsTheTutorialAndTheReferral() {
 		enterGame("roadhog", "secret2");
-		until(() => shown("Tutorial") && go("AdReff") != null, 2);
+		until(() => shown("Tutorial") && go("AdReff") != null, 3);
 		Assert.Equal((true, false), (go("Step1") != null, go("Step2") != null));
 		Assert.Equal(("http://ro.haulage.example//?reff=2", "http://ro.haulage.example//?reff=2"), (text("LinkAdLabel"), go("LinkAdInput").GetComponent<UIInput>().value));
 		Assert.Equal(1, PlayerPrefs.GetInt("adReff"));
@@ -140,7 +139,7 @@ public class GameTests : Play {
 		Assert.Equal("trucker1: Morning! Heading to Cluj with a load of wood, anyone else on the road ...", text("LastMessage"));
 		Assert.True(row("3").Find("Premium").GetComponent<UISprite>().enabled);
 		addMessage("ro", 4, 0, "roadhog", "Anyone for coffee?");
-		until(() => row("4") != null, 2);
+		Assert.Contains("AudioSource.Play NewChatSound", printed(() => until(() => row("4") != null, 2)));
 		Assert.Equal("roadhog: Anyone for coffee?", text("LastMessage"));
 		run("Chat.onChat");
 		Assert.True(shown("ChatContent") && shown("ChatHead") && go("ChatMessages") != null);

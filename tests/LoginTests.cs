@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -10,18 +8,6 @@ using Xunit;
 public class LoginTests : Play {
 	static string field(string name) {
 		return go(name).GetComponent<InputField>().text;
-	}
-
-	static string printed(Action act) {
-		TextWriter stdout = Console.Out;
-		StringWriter s = new StringWriter();
-		Console.SetOut(s);
-		try {
-			act();
-		} finally {
-			Console.SetOut(stdout);
-		}
-		return s.ToString();
 	}
 
 	[Fact]
@@ -61,13 +47,16 @@ public class LoginTests : Play {
 		Assert.Equal("Versiunea 1.3.3", go("Version").GetComponent<Text>().text);
 	}
 
-	[Fact]
-	public void anotherFlagOnTheRoBuildOffersTheOtherApp() {
+	[Theory]
+	[InlineData("RO", "eu", "lastconvoy.world")]
+	[InlineData("EU", "ro", "lastconvoy")]
+	public void theOtherBuildsFlagOffersTheOtherApp(string build, string flag, string app) {
+		_GLOBAL.CURRENT_SERVER = build;
 		load("LoginPanel");
-		run("languageSelect.selectLanguage eu");
-		Assert.Equal("ro", _GLOBAL.server);
+		run("languageSelect.selectLanguage " + flag);
+		Assert.Null(_GLOBAL._lang);
 		Assert.Equal("Go to another app", go("Button1").transform.Find("Text").GetComponent<Text>().text);
-		Assert.Contains("OpenURL https://play.google.com/store/apps/details?id=net.priderex.lastconvoy.world", printed(() => run("click Button1")));
+		Assert.EndsWith("details?id=net.priderex." + app, printed(() => run("click Button1")).Trim());
 		Assert.Null(go("AskForServer"));
 	}
 

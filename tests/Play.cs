@@ -90,6 +90,19 @@ public class Play {
 		Engine.runUntil(() => false, seconds);
 	}
 
+	// What the action prints on standard output.
+	public static string printed(Action act) {
+		TextWriter stdout = Console.Out;
+		StringWriter s = new StringWriter();
+		Console.SetOut(s);
+		try {
+			act();
+		} finally {
+			Console.SetOut(stdout);
+		}
+		return s.ToString();
+	}
+
 	public static T find<T>() where T : UnityEngine.Object {
 		return UnityEngine.Object.FindObjectOfType<T>();
 	}
@@ -137,8 +150,7 @@ public class Play {
 	// Logs in as a player does and waits for the game scene to hold the player.
 	public static User enterGame(string username = "trucker1", string password = "secret1", string flag = "ro") {
 		login(username, password, flag);
-		bool ok = Engine.runUntil(() => SceneManager.GetActiveScene().name == "Game" && User.LOADED_USER && go("CompanyName")?.GetComponent<UILabel>().text == User.companyName, 5);
-		Assert.True(ok, SceneManager.GetActiveScene().name + " " + User.LOADED_USER + " [" + go("CompanyName")?.GetComponent<UILabel>().text + "] [" + User.companyName + "] " + (SceneManager.GetActiveScene().name == "LoginPanel" ? message() : "") + Program.show());
+		until(() => SceneManager.GetActiveScene().name == "Game" && User.LOADED_USER && go("CompanyName")?.GetComponent<UILabel>().text == User.companyName);
 		return find<User>();
 	}
 }
