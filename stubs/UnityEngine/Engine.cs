@@ -21,7 +21,7 @@ namespace UnityEngine {
 		}
 	}
 
-	public enum KeyCode { None, Escape, Return }
+	public enum KeyCode { None, Escape }
 
 	public static class Input {
 		internal static KeyCode? pressed;
