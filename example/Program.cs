@@ -14,21 +14,20 @@ using UnityEngine.UI;
 public static class Program {
 	static float waitUntil;
 
-	// Settings: --server URL (the server stand-in, default http://127.0.0.1:5080), --prefs FILE
-	// (the PlayerPrefs file, default playerprefs.json), --screen WIDTHxHEIGHTxDPI (default
-	// 1280x720x160) and --build RO|EU|US (the build's CURRENT_SERVER, default RO).
-	public static void Main(string[] args) {
+	// Settings, from the environment: GAME_SERVER (the server stand-in, default
+	// http://127.0.0.1:5080), PLAYER_PREFS (the PlayerPrefs file, default playerprefs.json), SCREEN
+	// (WIDTHxHEIGHTxDPI, default 1280x720x160) and CURRENT_SERVER (the build's, RO by default).
+	public static void Main() {
 		string setting(string name, string fallback) {
-			int i = Array.IndexOf(args, "--" + name);
-			return i >= 0 && i + 1 < args.Length ? args[i + 1] : fallback;
+			return Environment.GetEnvironmentVariable(name) ?? fallback;
 		}
-		string[] screen = setting("screen", "1280x720x160").Split('x');
+		string[] screen = setting("SCREEN", "1280x720x160").Split('x');
 		Screen.width = int.Parse(screen[0]);
 		Screen.height = int.Parse(screen[1]);
 		Screen.dpi = float.Parse(screen[2], CultureInfo.InvariantCulture);
-		_GLOBAL.CURRENT_SERVER = setting("build", "RO");
-		WWW.useProxy(setting("server", "http://127.0.0.1:5080"));
-		PlayerPrefs.file = setting("prefs", "playerprefs.json");
+		_GLOBAL.CURRENT_SERVER = setting("CURRENT_SERVER", "RO");
+		WWW.useProxy(setting("GAME_SERVER", "http://127.0.0.1:5080"));
+		PlayerPrefs.file = setting("PLAYER_PREFS", "playerprefs.json");
 		Scenes.register();
 		SceneManager.LoadSceneAsync("LoginPanel");
 
