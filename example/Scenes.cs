@@ -71,8 +71,9 @@ public static class Scenes {
 		login.spinner = make<rotate>("LoginSpinner", loginForm.transform, false).gameObject;
 		login.loginGO = loginForm;
 		login.loadingGO = make("Loading", ui, false);
-		login.loadingGO.AddComponent<loadingSceneProgress>().loading = make("LoadingBar", login.loadingGO.transform, false);
-		text("Text", login.loadingGO.GetComponent<loadingSceneProgress>().loading.transform, "Loading...");
+		loadingSceneProgress progress = login.loadingGO.AddComponent<loadingSceneProgress>();
+		progress.loading = make("LoadingBar", login.loadingGO.transform, false);
+		text("Text", progress.loading.transform, "Loading...");
 
 		GameObject registerForm = make("RegisterForm", ui, false);
 		registerScript register = make<registerScript>("registerScript");

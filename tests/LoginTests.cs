@@ -6,6 +6,11 @@ using Xunit;
 // Jobs 1 to 8: the login scene.
 [Collection("game")]
 public class LoginTests : Play {
+	// The text of the labels field of that name.
+	static string text(string label) {
+		return (string)typeof(labels).GetField(label).GetValue(null);
+	}
+
 	static string field(string name) {
 		return go(name).GetComponent<InputField>().text;
 	}
@@ -105,7 +110,7 @@ public class LoginTests : Play {
 			WWW.useProxy("http://127.0.0.1:9");
 		}
 		login(username, password);
-		string expected = (string)typeof(labels).GetField(label).GetValue(null);
+		string expected = text(label);
 		until(() => message().StartsWith(expected));
 		Assert.Equal("LoginPanel", SceneManager.GetActiveScene().name);
 		Assert.True(loginScript.canSendLogin);
@@ -186,7 +191,7 @@ public class LoginTests : Play {
 			"regPassword = " + password, "regConfirm = " + confirm);
 		find<registerScript>().friendInput.text = friend;
 		run("registerScript.registerLogic");
-		string expected = (string)typeof(labels).GetField(label).GetValue(null);
+		string expected = text(label);
 		until(() => message() == expected && go("RegisterButton") != null);
 		Assert.NotNull(go("RegisterForm"));
 	}
@@ -203,7 +208,7 @@ public class LoginTests : Play {
 		}
 		load("LoginPanel");
 		run("languageSelect.selectLanguage ro", "username = " + username, "defaultLogic.clickForgotPassword");
-		string expected = (string)typeof(labels).GetField(label).GetValue(null);
+		string expected = text(label);
 		until(() => message() == expected);
 	}
 

@@ -86,12 +86,7 @@ namespace UnityEngine {
 		}
 
 		public T GetComponent<T>() {
-			foreach (Component c in components) {
-				if (c is T found) {
-					return found;
-				}
-			}
-			return default(T);
+			return GetComponents<T>().FirstOrDefault();
 		}
 
 		public T[] GetComponents<T>() {
@@ -238,12 +233,13 @@ namespace UnityEngine {
 				if (!calls.Contains(c) || c.time > Time.time) {
 					continue;
 				}
-				if (c.repeat < 0 || !GameObject.all.Contains(c.target.gameObject) || !c.target.gameObject.components.Contains(c.target)) {
+				bool live = GameObject.all.Contains(c.target.gameObject) && c.target.gameObject.components.Contains(c.target);
+				if (c.repeat < 0 || !live) {
 					calls.Remove(c);
 				} else {
 					c.time += c.repeat;
 				}
-				if (GameObject.all.Contains(c.target.gameObject)) {
+				if (live) {
 					Engine.call(c.target, c.method);
 				}
 			}
