@@ -15,6 +15,7 @@ public class Chat : MonoBehaviour {
 	public UIPanel scrollPanel;
 	public UIScrollView scrollView;
 	WWW response;
+	WWW editResponse, deleteResponse, downloadResponse;
 	List<GameObject> go = new List<GameObject> ();
 	public List<chatMsgList> msg = new List<chatMsgList>();
 	public UILabel lastMsgLabel;
@@ -90,7 +91,7 @@ public class Chat : MonoBehaviour {
 		// The text sent is editMsgLabel.text, not editInput.value.
 		chat.AddField ("message", editMsgLabel.text);
 		
-		response = _GLOBAL.getOnline ("adminXYZ.php", chat);
+		editResponse = _GLOBAL.getOnline ("adminXYZ.php", chat);
 		InvokeRepeating ("checkEdit", 0.02f, 0.02f);
 	}
 	//Delete Msg
@@ -100,24 +101,22 @@ public class Chat : MonoBehaviour {
 		chat.AddField ("pass", User.RUNNING_PASS);
 		chat.AddField ("action", "delete_chat");
 		chat.AddField ("messageID", selectedMessage.ToString ());
-		response = _GLOBAL.getOnline ("adminXYZ.php", chat);
-		// Edit, delete and polling all store their request in the same response field, so a newer
-		// request replaces the one an older poll loop is reading.
+		deleteResponse = _GLOBAL.getOnline ("adminXYZ.php", chat);
 		InvokeRepeating ("checkDelete", 0.02f, 0.02f);
 	}
 	//check Delete
 	void checkDelete(){
-		if (response.isDone) {
+		if (deleteResponse.isDone) {
 			CancelInvoke ("checkDelete");
-			if(response.error != null){
+			if(deleteResponse.error != null){
 				FindObjectOfType<header> ().serverLostPopUp();
 				return;
 			}
-			if ( response.text.Split('|')[0] == "BANNED"){
-				FindObjectOfType<header>().generalPopUp(_GLOBAL.bannedMsg(response.text),false);
+			if ( deleteResponse.text.Split('|')[0] == "BANNED"){
+				FindObjectOfType<header>().generalPopUp(_GLOBAL.bannedMsg(deleteResponse.text),false);
 				return;
 			}
-			if(response.text=="SUCCESS"){
+			if(deleteResponse.text=="SUCCESS"){
 				msg.Remove(msg.Find(chatMsgList => chatMsgList.ID == selectedMessage));
 				for(int x=0;x<go.Count;x++){
 					// Rows are named after their message id, which is how the deleted row is
@@ -132,17 +131,17 @@ public class Chat : MonoBehaviour {
 	}
 	//check Edit
 	void checkEdit(){
-		if (response.isDone) {
+		if (editResponse.isDone) {
 			CancelInvoke ("checkEdit");
-			if(response.error != null){
+			if(editResponse.error != null){
 				FindObjectOfType<header> ().serverLostPopUp();
 				return;
 			}
-			if ( response.text.Split('|')[0] == "BANNED"){
-				FindObjectOfType<header>().generalPopUp(_GLOBAL.bannedMsg(response.text),false);
+			if ( editResponse.text.Split('|')[0] == "BANNED"){
+				FindObjectOfType<header>().generalPopUp(_GLOBAL.bannedMsg(editResponse.text),false);
 				return;
 			}
-			if(response.text=="SUCCESS"){
+			if(editResponse.text=="SUCCESS"){
 				parent.Find(selectedMessage.ToString()).Find("Message").GetComponent<UILabel>().text = editMsgLabel.text;
 				msg.Find(chatMsgList => chatMsgList.ID == selectedMessage).message = editMsgLabel.text;
 				closeEdit();
@@ -205,14 +204,13 @@ public class Chat : MonoBehaviour {
 	void checkNewMsgLoaded(){
 		if (response.isDone) {
 			CancelInvoke("checkNewMsgLoaded");
-			if(FindObjectOfType<AudioManager>()!=null)
-				FindObjectOfType<AudioManager>().newChat.Play();
-			// Each incoming message plays the new-chat sound if an AudioManager exists; the sound
-			// plays once per finished response, even when it holds no messages.
 			getXml.LoadXml (response.text);
 			XmlNodeList nodelist = getXml.GetElementsByTagName ("messages");
 			GameObject newEntry ;
 			foreach (XmlNode node in nodelist) {
+				// Each incoming message plays the new-chat sound if an AudioManager exists.
+				if(FindObjectOfType<AudioManager>()!=null)
+					FindObjectOfType<AudioManager>().newChat.Play();
 				newEntry = Instantiate(Resources.Load("ChatMessage")) as GameObject;
 				newEntry.name = node.SelectSingleNode("id").InnerText;
 				newEntry.transform.parent = parent;
@@ -292,18 +290,18 @@ public class Chat : MonoBehaviour {
 		WWWForm chat = new WWWForm();
 		chat.AddField("action","readMsg");
 		chat.AddField("channel",_GLOBAL.chatChannel);
-			response = _GLOBAL.getOnline("generalChat.php",chat);
+			downloadResponse = _GLOBAL.getOnline("generalChat.php",chat);
 		
 		InvokeRepeating ("checkDownloadAll", 0.02f, 0.02f);
 	}
 	
 	void checkDownloadAll(){
-		if (response.isDone) {
+		if (downloadResponse.isDone) {
 			CancelInvoke("checkDownloadAll");
 		}
-		if (response.isDone && response.error == null) {
+		if (downloadResponse.isDone && downloadResponse.error == null) {
 			
-			getXml.LoadXml (response.text);
+			getXml.LoadXml (downloadResponse.text);
 			XmlNodeList nodelist;
 			GameObject newEntry;
 			GameObject actual =null;

@@ -138,8 +138,11 @@ public class GameTests : Play {
 		Assert.Equal(new[] { 3, 2 }, chat().msg.Select(m => m.ID));
 		Assert.Equal("trucker1: Morning! Heading to Cluj with a load of wood, anyone else on the road ...", text("LastMessage"));
 		Assert.True(row("3").Find("Premium").GetComponent<UISprite>().enabled);
-		addMessage("ro", 4, 0, "roadhog", "Anyone for coffee?");
-		Assert.Contains("AudioSource.Play NewChatSound", printed(() => until(() => row("4") != null, 2)));
+		addMessage("ro", 4, 1, "roadhog", "Anyone on one?");
+		Assert.DoesNotContain("NewChatSound", printed(() => frames(1.6f)));
+		addMessage("ro", 5, 0, "roadhog", "Anyone for coffee?");
+		Assert.Contains("AudioSource.Play NewChatSound", printed(() => until(() => row("5") != null, 2)));
+		Assert.Null(row("4"));
 		Assert.Equal("roadhog: Anyone for coffee?", text("LastMessage"));
 		run("Chat.onChat");
 		Assert.True(shown("ChatContent") && shown("ChatHead") && go("ChatMessages") != null);
@@ -182,11 +185,15 @@ public class GameTests : Play {
 		Assert.True(row("2").Find("Edit").gameObject.activeSelf && row("2").Find("Delete").gameObject.activeSelf);
 		run("Chat.onChat", "2.editMsg");
 		Assert.Equal("Good morning, drivers!", go("EditInput").GetComponent<UIInput>().value);
-		run("EditInput = Be kind", "Chat.editMsg");
+		// A poll in flight while the edit, the delete or the channel switch is sent.
+		run("EditInput = Be kind");
+		Program.run("Chat.checkNewMsgs");
+		run("Chat.editMsg");
 		until(() => go("EditPanel") == null);
 		Assert.Equal(("Be kind", "Be kind"), (row("2").Find("Message").GetComponent<UILabel>().text, chat().msg.Find(m => m.ID == 2).message));
 		run("3.deleteMsg");
 		Assert.NotNull(go("DeletePanel"));
+		Program.run("Chat.checkNewMsgs");
 		run("Chat.deleteMsg");
 		until(() => go("DeletePanel") == null);
 		Assert.Null(row("3"));
@@ -212,8 +219,11 @@ public class GameTests : Play {
 		_GLOBAL.CURRENT_SERVER = "EU";
 		enterGame("eurodriver", "secret4", "eu");
 		until(() => chat().msg.Count == 1 && chat().msg[0].ID == 2);
-		run("Chat.onChat", "chatChannels.clickChannel 1 channel");
+		run("Chat.onChat");
+		Program.run("Chat.checkNewMsgs");
+		run("chatChannels.clickChannel 1 channel");
 		until(() => chat().msg.Count == 1 && chat().msg[0].ID == 1);
+		Assert.Equal(-170, row("1").localPosition.y);
 		Assert.Equal((1, 1), (_GLOBAL.chatChannel, PlayerPrefs.GetInt("chatChannel")));
 		Assert.Equal(new Color(0.072f, 0.816f, 0.0771f), go("1 channel").GetComponent<UISprite>().color);
 		Assert.Equal(new Color(0.274f, 0.349f, 0.396f), go("0 channel").GetComponent<UISprite>().color);
