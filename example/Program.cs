@@ -16,7 +16,8 @@ public static class Program {
 
 	// Settings, from the environment: GAME_SERVER (the server stand-in, default
 	// http://127.0.0.1:5080), PLAYER_PREFS (the PlayerPrefs file, default playerprefs.json), SCREEN
-	// (WIDTHxHEIGHTxDPI, default 1280x720x160) and CURRENT_SERVER (the build's, RO by default).
+	// (WIDTHxHEIGHTxDPI, default 1280x720x160), SCALING (the Game scene's UIRoot.Scaling, default
+	// Flexible) and CURRENT_SERVER (the build's, RO by default).
 	public static void Main() {
 		string setting(string name, string fallback) {
 			return Environment.GetEnvironmentVariable(name) ?? fallback;
@@ -25,6 +26,7 @@ public static class Program {
 		Screen.width = int.Parse(screen[0]);
 		Screen.height = int.Parse(screen[1]);
 		Screen.dpi = float.Parse(screen[2], CultureInfo.InvariantCulture);
+		Scenes.scaling = Enum.Parse<UIRoot.Scaling>(setting("SCALING", "Flexible"));
 		_GLOBAL.CURRENT_SERVER = setting("CURRENT_SERVER", "RO");
 		WWW.useProxy(setting("GAME_SERVER", "http://127.0.0.1:5080"));
 		PlayerPrefs.file = setting("PLAYER_PREFS", "playerprefs.json");
@@ -87,13 +89,17 @@ public static class Program {
 		return g;
 	}
 
-	// The argument as the method's parameter takes it: a GameObject by name, an int, or the text.
+	// The argument as the method's parameter takes it: a GameObject by name, an int, a float, or the
+	// text.
 	static object argument(GameObject target, string method, string text) {
 		Type type = target.GetComponents<MonoBehaviour>()
 			.SelectMany(m => m.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 			.FirstOrDefault(m => m.Name == method && m.GetParameters().Length > 0)?.GetParameters()[0].ParameterType;
 		if (type == typeof(GameObject)) {
 			return find(text);
+		}
+		if (type == typeof(float)) {
+			return float.Parse(text, CultureInfo.InvariantCulture);
 		}
 		return type == typeof(int) ? int.Parse(text) : text;
 	}

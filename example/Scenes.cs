@@ -5,6 +5,9 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 public static class Scenes {
+	// The Game scene's UIRoot scaling style, as the build sets it.
+	public static UIRoot.Scaling scaling = UIRoot.Scaling.Flexible;
+
 	public static void register() {
 		SceneManager.builders["LoginPanel"] = loginPanel;
 		SceneManager.builders["Game"] = game;
@@ -124,6 +127,7 @@ public static class Scenes {
 
 	static void game() {
 		UIRoot root = make<UIRoot>("UI Root");
+		root.scalingStyle = scaling;
 		Transform ui = root.transform;
 		languages(make("languageSelect"));
 		make<settings>("settings");

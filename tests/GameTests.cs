@@ -330,9 +330,8 @@ public class GameTests : Play {
 		User.RUNNING_ID = 1;
 		User.RUNNING_PASS = _GLOBAL.md5("secret1");
 		_GLOBAL.receivedDailyPrize = 100;
+		Scenes.scaling = scaling;
 		SceneManager.LoadSceneAsync("Game");
-		Engine.frame();
-		find<UIRoot>().scalingStyle = scaling;
 		until(() => User.LOADED_USER);
 		Assert.Equal((manualHeight, mapLeft, minimumHeight), (find<UIRoot>().manualHeight, go("CompanyMap").GetComponent<UITexture>().leftAnchor.absolute, find<UIRoot>().minimumHeight));
 		Assert.Equal(new Vector3(1.43f, 1.24f, 1f), go("HeaderBar").transform.localScale);

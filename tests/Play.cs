@@ -52,6 +52,7 @@ public class Play {
 		Screen.width = 1280;
 		Screen.height = 720;
 		Screen.dpi = 160;
+		Scenes.scaling = UIRoot.Scaling.Flexible;
 		loginScript.canSendLogin = true;
 		User.LOADED_USER = false;
 		User.lastPMLoaded = null;

@@ -179,7 +179,7 @@ namespace UnityEngine.SceneManagement {
 			return active;
 		}
 
-		// At the end of the frame after a load was asked for: the scene's objects go, the new scene
+		// At the start of the frame after a load was asked for: the scene's objects go, the new scene
 		// is built.
 		internal static void loadPending() {
 			active.name = pending;

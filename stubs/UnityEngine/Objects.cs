@@ -81,8 +81,12 @@ namespace UnityEngine {
 			get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
 		}
 
+		// An object made active in the scene awakes its never-awoken scripts at once, as Unity does.
 		public void SetActive(bool value) {
 			activeSelf = value;
+			if (value && all.Contains(this) && activeInHierarchy) {
+				Engine.awake(this);
+			}
 		}
 
 		public T GetComponent<T>() {
@@ -249,7 +253,9 @@ namespace UnityEngine {
 	// The frame loop: one call of frame() runs one frame, as the engine would.
 	public static class Engine {
 		public static void frame() {
-			bool load = SceneManagement.SceneManager.pending != null;
+			if (SceneManagement.SceneManager.pending != null) {
+				SceneManagement.SceneManager.loadPending();
+			}
 			Time.advance();
 			List<MonoBehaviour> live = new List<MonoBehaviour>();
 			foreach (GameObject g in GameObject.all.ToArray()) {
@@ -270,8 +276,17 @@ namespace UnityEngine {
 			}
 			MonoBehaviour.runCalls();
 			Input.pressed = null;
-			if (load) {
-				SceneManagement.SceneManager.loadPending();
+		}
+
+		internal static void awake(GameObject g) {
+			foreach (MonoBehaviour m in g.components.OfType<MonoBehaviour>().Where(m => !m.awoken).ToArray()) {
+				m.awoken = true;
+				call(m, "Awake");
+			}
+			foreach (Transform child in g.transform.children.ToArray()) {
+				if (child.gameObject.activeSelf) {
+					awake(child.gameObject);
+				}
 			}
 		}
 
@@ -293,7 +308,7 @@ namespace UnityEngine {
 		public static bool call(object target, string methodName, object arg = null) {
 			int given = arg == null ? 0 : 1;
 			for (Type t = target.GetType(); t != null; t = t.BaseType) {
-				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
 					ParameterInfo[] ps = m.GetParameters();
 					if (m.Name != methodName || ps.Length < given || ps.Skip(given).Any(p => !p.IsOptional)) {
 						continue;
