@@ -75,15 +75,15 @@ public static class GameServer {
 		case "forgotPassword.php":
 			return forgotPassword(server, form["username"]);
 		case "getAllData.php":
-			return allData(server, form);
+			return playerAction(server, form["userID"], form["pass"], player => allData(server, player, form));
 		case "generalChat.php":
 			return chat(server, action, int.Parse(form["channel"]), form.GetValueOrDefault("last"));
 		case "generalChat":
 			return server.Elements("messages").Select(m => (int)m.Element("id")).DefaultIfEmpty(0).Max().ToString();
 		case "privateMsgs.php":
-			return playerAction(server, form, player => blacklist(player, action, form["blocked_user"]));
+			return playerAction(server, form["u_id"], form["pass"], player => blacklist(player, action, form["blocked_user"]));
 		case "adminXYZ.php":
-			return playerAction(server, form, player => moderate(server, player, action, form));
+			return playerAction(server, form["u_id"], form["pass"], player => moderate(server, player, action, form));
 		}
 		if (!string.IsNullOrEmpty(reff)) {
 			server.Add(new XElement("visit", new XAttribute("address", address), new XAttribute("reff", reff)));
@@ -187,14 +187,7 @@ public static class GameServer {
 		return md5 == pass ? found : null;
 	}
 
-	static string allData(XElement server, Dictionary<string, string> form) {
-		XElement found = signedIn(server, form["userID"], form["pass"]);
-		if (found == null) {
-			return "FALSE";
-		}
-		if (banned(found)) {
-			return bannedReply(found);
-		}
+	static string allData(XElement server, XElement found, Dictionary<string, string> form) {
 		XElement details = new XElement("user_details", new XElement("serverTime", now()));
 		foreach (XElement field in server.Document.Root.Element("new_player").Elements()) {
 			details.Add(new XElement(field.Name, detail(found, field.Name.LocalName)));
@@ -218,8 +211,10 @@ public static class GameServer {
 		return new XElement("chat", messages).ToString(SaveOptions.DisableFormatting);
 	}
 
-	static string playerAction(XElement server, Dictionary<string, string> form, Func<XElement, string> act) {
-		XElement found = signedIn(server, form["u_id"], form["pass"]);
+	// What act answers for the signed-in player: FALSE for a wrong id or password, the ban for a
+	// banned player.
+	static string playerAction(XElement server, string id, string pass, Func<XElement, string> act) {
+		XElement found = signedIn(server, id, pass);
 		if (found == null) {
 			return "FALSE";
 		}

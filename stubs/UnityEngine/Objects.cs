@@ -257,15 +257,9 @@ namespace UnityEngine {
 				SceneManagement.SceneManager.loadPending();
 			}
 			Time.advance();
-			List<MonoBehaviour> live = new List<MonoBehaviour>();
-			foreach (GameObject g in GameObject.all.ToArray()) {
-				if (g.activeInHierarchy) {
-					live.AddRange(g.components.OfType<MonoBehaviour>());
-				}
-			}
-			foreach (MonoBehaviour m in live.Where(m => !m.awoken)) {
-				m.awoken = true;
-				call(m, "Awake");
+			List<MonoBehaviour> live = GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
+			foreach (GameObject g in GameObject.all.Where(g => g.transform.parent == null && g.activeSelf).ToArray()) {
+				awake(g);
 			}
 			foreach (MonoBehaviour m in live.Where(m => !m.started && m.enabled)) {
 				m.started = true;
@@ -278,6 +272,7 @@ namespace UnityEngine {
 			Input.pressed = null;
 		}
 
+		// Awake for the never-awoken scripts of g and its active children.
 		internal static void awake(GameObject g) {
 			foreach (MonoBehaviour m in g.components.OfType<MonoBehaviour>().Where(m => !m.awoken).ToArray()) {
 				m.awoken = true;
