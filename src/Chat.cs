@@ -15,7 +15,7 @@ public class Chat : MonoBehaviour {
 	public UIPanel scrollPanel;
 	public UIScrollView scrollView;
 	WWW response;
-	WWW editResponse, deleteResponse, downloadResponse;
+	WWW editResponse, deleteResponse, downloadResponse, lastMsgsResponse;
 	List<GameObject> go = new List<GameObject> ();
 	public List<chatMsgList> msg = new List<chatMsgList>();
 	public UILabel lastMsgLabel;
@@ -121,7 +121,7 @@ public class Chat : MonoBehaviour {
 				for(int x=0;x<go.Count;x++){
 					// Rows are named after their message id, which is how the deleted row is
 					// found.
-					if(go[x].name == selectedMessage.ToString()){
+					if(go[x] != null && go[x].name == selectedMessage.ToString()){
 						Destroy(go[x]);
 					}
 				}
@@ -195,16 +195,18 @@ public class Chat : MonoBehaviour {
 				chat.AddField("action","readLastMsg");
 				chat.AddField("channel",_GLOBAL.chatChannel);
 				chat.AddField("last",lastIDReaded);
-				response = _GLOBAL.getOnline("generalChat.php",chat);
+				lastMsgsResponse = _GLOBAL.getOnline("generalChat.php",chat);
 				InvokeRepeating("checkNewMsgLoaded", 0.003f, 0.003f);
 			}
 		}
 	}
 	
 	void checkNewMsgLoaded(){
-		if (response.isDone) {
+		if (lastMsgsResponse.isDone) {
 			CancelInvoke("checkNewMsgLoaded");
-			getXml.LoadXml (response.text);
+			if(lastMsgsResponse.error != null)
+				return;
+			getXml.LoadXml (lastMsgsResponse.text);
 			XmlNodeList nodelist = getXml.GetElementsByTagName ("messages");
 			GameObject newEntry ;
 			foreach (XmlNode node in nodelist) {
@@ -219,7 +221,8 @@ public class Chat : MonoBehaviour {
 				newEntry.GetComponent<chatMessageEach>().Set(int.Parse(node.SelectSingleNode("id").InnerText),int.Parse(node.SelectSingleNode("user_id").InnerText),node.SelectSingleNode("user").InnerText,node.SelectSingleNode("date").InnerText,node.SelectSingleNode("message").InnerText,(int.Parse(node.SelectSingleNode("user_id").InnerText) == User.RUNNING_ID)?new Color(0,.3f,0):Color.white,User.rank);
 				// Each new row anchors 5 units below the previous newest row and pushes the view
 				// up by the label height plus 45.
-				newEntry.GetComponent<UISprite>().topAnchor.Set(belowMessage.transform, 0, -5);
+				if(belowMessage != null)
+					newEntry.GetComponent<UISprite>().topAnchor.Set(belowMessage.transform, 0, -5);
 				
 				msg.Add (new chatMsgList(int.Parse(node.SelectSingleNode("id").InnerText),int.Parse(node.SelectSingleNode("user_id").InnerText),node.SelectSingleNode("user").InnerText,node.SelectSingleNode("message").InnerText,node.SelectSingleNode("date").InnerText));
 				lastIDReaded = node.SelectSingleNode("id").InnerText;
@@ -252,7 +255,8 @@ public class Chat : MonoBehaviour {
 		newEntry.transform.localScale = Vector3.one;
 		newEntry.transform.localPosition = new Vector3(-330, 115);
 		newEntry.GetComponent<chatMessageEach>().Set(int.Parse(id),User.RUNNING_ID,User.username,date,message,new Color(0,.3f,0),User.rank);
-		newEntry.GetComponent<UISprite>().topAnchor.Set(belowMessage.transform, 0, -5);
+		if(belowMessage != null)
+			newEntry.GetComponent<UISprite>().topAnchor.Set(belowMessage.transform, 0, -5);
 		msg.Add (new chatMsgList(int.Parse(id),User.RUNNING_ID,User.username,message,date));
 		
 		lastIDReaded = id;

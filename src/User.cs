@@ -234,6 +234,7 @@ public class User : MonoBehaviour
             parserResponse = response.text;
             // Parsing runs off the main thread. The Unity API must not be touched in
             // storeAllDetails; UI work waits for LOADED_USER in updateHeader.
+            LOADED_USER = false;
             Thread parseThread = new Thread(new ThreadStart(storeAllDetails));
             parseThread.Start();
             InvokeRepeating("updateHeader", 0.02f, 0.02f);
@@ -307,10 +308,12 @@ public class User : MonoBehaviour
 
     /// <summary>
     /// Runs on a worker thread. Any missing node or unparsable number throws here and leaves
-    /// LOADED_USER false, so the polling loops never stop. float.Parse uses the device culture.
+    /// LOADED_USER false, so the polling loops never stop. Numbers are read with the server's
+    /// decimal point, whatever the device culture.
     /// </summary>
     void storeAllDetails()
     {
+        Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
         getXml.LoadXml(parserResponse);
         XmlNodeList nodes = getXml.GetElementsByTagName("user_details");
 

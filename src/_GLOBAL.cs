@@ -135,7 +135,7 @@ public class _GLOBAL : MonoBehaviour {
 	public static float incarcatura(int cc, int viteza, int cai, int damage, int adaos) {
 		int greutatePietre = adaos * 1000;
 		int deformation_damage = 100 - (damage / 2);
-		float real_weigth = ((greutatePietre) + (cc) + (viteza * 20) + (cai * 15)) / 100 * deformation_damage;
+		float real_weigth = ((greutatePietre) + (cc) + (viteza * 20) + (cai * 15)) / 100f * deformation_damage;
 		return real_weigth / 1000;
 	}
 
@@ -333,7 +333,7 @@ public class _GLOBAL : MonoBehaviour {
 		if (receivedDailyPrize > 0) {
 			prize.openPanel(receivedDailyPrize);
 		}
-		InvokeRepeating("serverTimeCount", 0.0f, 0.1f);
+		InvokeRepeating("serverTimeCount", 0.0f, 1f);
 
 		if ((float)Screen.width / (float)Screen.height < 1.5) {
 			companyMap.GetComponent<UITexture>().leftAnchor.absolute = -150;
@@ -341,6 +341,7 @@ public class _GLOBAL : MonoBehaviour {
 			companyMap.GetComponent<UITexture>().leftAnchor.absolute = -10;
 		}
 
+		headerBar.transform.localScale = new Vector3(1.43f, 1.24f, 1f);
 		if (DeviceDiagonalSizeInInches() < 6.8f) {
 			uiRoot.manualHeight = 730;
 			headerBar.transform.localScale = new Vector3(1.52f, 1.30f, 1f);
@@ -349,7 +350,6 @@ public class _GLOBAL : MonoBehaviour {
 		} else if (DeviceDiagonalSizeInInches() > 9) {
 			uiRoot.manualHeight = 950;
 		}
-		headerBar.transform.localScale = new Vector3(1.43f, 1.24f, 1f);
 
 		//for US version of the game; US trucks need an "u" before the vehicle info.
 		if (server == "us") {

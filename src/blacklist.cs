@@ -54,8 +54,7 @@ public class blacklist : MonoBehaviour {
 		chat.AddField ("action", "addBlackList");
 		userHandled = blockedUser;
 		response = _GLOBAL.getOnline ("privateMsgs.php", chat);
-		// Polls every 0.02 s until the request finishes; the response checks below run on every
-		// tick, including ticks before it is done.
+		// Polls every 0.02 s until the request finishes.
 		InvokeRepeating ("checkAdd", 0.02f, 0.02f);
 	}
 	public void deleteBlackList(){
@@ -71,15 +70,15 @@ public class blacklist : MonoBehaviour {
 				FindObjectOfType<header> ().serverLostPopUp ();
 				return;
 			}
-		}
-		if (response.text.Split ('|') [0] == "BANNED") {
-			FindObjectOfType<header> ().generalPopUp (_GLOBAL.bannedMsg(response.text), false);
-			return;
-		}
-		if (response.text == "SUCCESS") {
-			FindObjectOfType<User>().blockedUsers.Add(userHandled);
-			FindObjectOfType<privateMessages>().blockUser.text = labels.unblock_this_user;
-			FindObjectOfType<header>().generalPopUp(labels.blocked_user,true);
+			if (response.text.Split ('|') [0] == "BANNED") {
+				FindObjectOfType<header> ().generalPopUp (_GLOBAL.bannedMsg(response.text), false);
+				return;
+			}
+			if (response.text == "SUCCESS") {
+				FindObjectOfType<User>().blockedUsers.Add(userHandled);
+				FindObjectOfType<privateMessages>().blockUser.text = labels.unblock_this_user;
+				FindObjectOfType<header>().generalPopUp(labels.blocked_user,true);
+			}
 		}
 	}
 	public void deleteFromBlacklist(string userBlocked){
@@ -104,21 +103,21 @@ public class blacklist : MonoBehaviour {
 				FindObjectOfType<header> ().serverLostPopUp ();
 				return;
 			}
-		}
-		if (response.text.Split ('|') [0] == "BANNED") {
-			FindObjectOfType<header> ().generalPopUp (_GLOBAL.bannedMsg(response.text), false);
-			return;
-		}
-		if (response.text == "SUCCESS") {
-			usr.blockedUsers.Remove(userHandled);
-			FindObjectOfType<header>().generalPopUp(labels.unblocked_user,true);
-			// With the panel open, the rows are rebuilt from the updated list; otherwise only the
-			// block button label in private messages is switched back.
-			if(isOpened){
-				deleteBlackList();
-				printBlackList();
-			}else{
-				FindObjectOfType<privateMessages>().blockUser.text = labels.block_this_user;
+			if (response.text.Split ('|') [0] == "BANNED") {
+				FindObjectOfType<header> ().generalPopUp (_GLOBAL.bannedMsg(response.text), false);
+				return;
+			}
+			if (response.text == "SUCCESS") {
+				usr.blockedUsers.Remove(userHandled);
+				FindObjectOfType<header>().generalPopUp(labels.unblocked_user,true);
+				// With the panel open, the rows are rebuilt from the updated list; otherwise only the
+				// block button label in private messages is switched back.
+				if(isOpened){
+					deleteBlackList();
+					printBlackList();
+				}else{
+					FindObjectOfType<privateMessages>().blockUser.text = labels.block_this_user;
+				}
 			}
 		}
 	}

@@ -109,6 +109,11 @@ public class loginScript : MonoBehaviour {
 				if(response.text.Split('|')[0].Equals("WARNING VERSION")) {
 					_GLOBAL.old_version_warning = true;
 				}
+			} else {
+				GameObject.FindObjectOfType<newLoginMsg>().printLoginMessage(labels.TRAD_HOME_SRVERR_LABEL);
+				spinner.SetActive(false);
+				buttons.SetActive(true);
+				canSendLogin = true;
 			}
 		}
 	}

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
 using UnityEngine;
@@ -33,7 +34,10 @@ public class GameTests : Play {
 
 	[Fact]
 	public void loadThePlayer() {
+		// A device whose culture writes a decimal comma.
+		CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("de-DE");
 		User usr = enterGame();
+		Assert.Equal((2.5f, 320.5f), (User.rating, usr.trucks[0].fuel_left));
 		Assert.Equal(("Carpathian Haulage", "25500", "40"), (text("CompanyName"), text("Money"), text("VDPoints")));
 		Assert.Equal((1, 1, 1, 1, 1), (usr.trucks.Count, usr.drivers.Count, usr.contracts.Count, usr.usrTrailers.Count, usr.PMs.Count));
 		Assert.Equal(new[] { "glass", "wood" }, usr.cargo_list.Select(c => c.marfa));
@@ -141,7 +145,14 @@ public class GameTests : Play {
 		addMessage("ro", 4, 1, "roadhog", "Anyone on one?");
 		Assert.DoesNotContain("NewChatSound", printed(() => frames(1.6f)));
 		addMessage("ro", 5, 0, "roadhog", "Anyone for coffee?");
-		Assert.Contains("AudioSource.Play NewChatSound", printed(() => until(() => row("5") != null, 2)));
+		// The next poll fires while the new messages are still on their way.
+		string heard = printed(() => {
+			until(() => chat().IsInvoking("checkNewMsgLoaded"), 2);
+			chat().checkNewMsgs();
+			until(() => row("5") != null, 2);
+		});
+		Assert.Contains("AudioSource.Play NewChatSound", heard);
+		Assert.DoesNotContain("Exception", heard);
 		Assert.Null(row("4"));
 		Assert.Equal("roadhog: Anyone for coffee?", text("LastMessage"));
 		run("Chat.onChat");
@@ -170,12 +181,15 @@ public class GameTests : Play {
 		enterGame();
 		until(() => chat().msg.Count == 2);
 		chat().messageSent("10", "12:00", "my own words", true);
+		edit(root => Play.server(root, "ro").Elements("messages").Remove());
 		Assert.Equal(("trucker1: my own words", true), (text("LastMessage"), row("10").Find("Premium").GetComponent<UISprite>().enabled));
 		for (int x = 11; x < 80 && chat().msg.Count <= 70; x++) {
 			chat().messageSent(x.ToString(), "12:00", "more", false);
 		}
-		until(() => chat().msg.Count == 2);
+		until(() => chat().msg.Count == 0);
 		Assert.Null(row("10"));
+		chat().messageSent("90", "12:01", "first in an empty channel", false);
+		Assert.Equal("trucker1: first in an empty channel", text("LastMessage"));
 	}
 
 	[Fact]
@@ -199,6 +213,11 @@ public class GameTests : Play {
 		Assert.Null(row("3"));
 		XElement ro = server(XDocument.Load(ServerFixture.data).Root, "ro");
 		Assert.Equal(new[] { "Be kind", "Anyone on channel one?" }, ro.Elements("messages").Select(m => (string)m.Element("message")));
+		// The newest row is gone: a new message still comes, and can be deleted in turn.
+		addMessage("ro", 4, 0, "roadhog", "Still here");
+		until(() => text("LastMessage") == "roadhog: Still here", 2);
+		run("4.deleteMsg", "Chat.deleteMsg");
+		until(() => go("DeletePanel") == null && row("4") == null);
 		ban("trucker1");
 		run("2.deleteMsg", "Chat.deleteMsg");
 		until(() => popup().EndsWith("cheating"));
@@ -282,7 +301,11 @@ public class GameTests : Play {
 		until(() => popup() == labels.blocked_user);
 		Assert.Equal((labels.unblock_this_user, new Color(0f, 0.6f, 0f)), (text("BlockUserLabel"), go("PopupText").GetComponent<UILabel>().color));
 		Assert.Null(go("spammer99"));
-		run("blacklist.deleteFromBlacklist spammer99");
+		// A check before the reply has come.
+		Assert.DoesNotContain("Exception", printed(() => {
+			Program.run("blacklist.deleteFromBlacklist spammer99");
+			Program.run("blacklist.checkDelete");
+		}));
 		until(() => popup() == labels.unblocked_user);
 		Assert.Equal(labels.block_this_user, text("BlockUserLabel"));
 		Assert.Equal(new[] { "roadhog" }, player(XDocument.Load(ServerFixture.data).Root, "ro", "trucker1").Elements("blacklist").Select(b => (string)b.Element("userblocked")));
@@ -334,12 +357,13 @@ public class GameTests : Play {
 		SceneManager.LoadSceneAsync("Game");
 		until(() => User.LOADED_USER);
 		Assert.Equal((manualHeight, mapLeft, minimumHeight), (find<UIRoot>().manualHeight, go("CompanyMap").GetComponent<UITexture>().leftAnchor.absolute, find<UIRoot>().minimumHeight));
-		Assert.Equal(new Vector3(1.43f, 1.24f, 1f), go("HeaderBar").transform.localScale);
+		Assert.Equal(manualHeight == 730 ? new Vector3(1.52f, 1.30f, 1f) : new Vector3(1.43f, 1.24f, 1f), go("HeaderBar").transform.localScale);
 		Assert.Equal((map == "SmallMap", map), (_GLOBAL.smallDisplay, new[] { "SmallMap", "LargeMap", "PcMap" }.Single(n => go(n) != null)));
 		Assert.True(shown("DailyPrize"));
+		// The server clock counts seconds.
 		int time = _GLOBAL.serverTime;
-		frames(0.35f);
-		Assert.True(_GLOBAL.serverTime > time);
+		frames(1.5f);
+		Assert.InRange(_GLOBAL.serverTime - time, 1, 2);
 	}
 
 	[Theory]

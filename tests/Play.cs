@@ -1,6 +1,7 @@
 // The tests' helpers: one server stand-in for the run, on a free loopback port, and a fresh game
 // for each test: the seed data, empty prefs, the static state of a new start, the scene loaded.
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -67,6 +68,7 @@ public class Play {
 		_GLOBAL.tutorial = 0;
 		mapController.checkAuto = false;
 		backButton.source = "main";
+		CultureInfo.DefaultThreadCurrentCulture = null;
 	}
 
 	public static void load(string scene) {
@@ -91,15 +93,17 @@ public class Play {
 		Engine.runUntil(() => false, seconds);
 	}
 
-	// What the action prints on standard output.
+	// What the action prints on standard output and standard error.
 	public static string printed(Action act) {
-		TextWriter stdout = Console.Out;
+		TextWriter stdout = Console.Out, stderr = Console.Error;
 		StringWriter s = new StringWriter();
 		Console.SetOut(s);
+		Console.SetError(s);
 		try {
 			act();
 		} finally {
 			Console.SetOut(stdout);
+			Console.SetError(stderr);
 		}
 		return s.ToString();
 	}

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 
 namespace UnityEngine {
 	public static class Time {
@@ -184,10 +185,8 @@ namespace UnityEngine.SceneManagement {
 		internal static void loadPending() {
 			active.name = pending;
 			pending = null;
-			foreach (GameObject g in GameObject.all.ToArray()) {
-				if (g.transform.parent == null) {
-					Object.Destroy(g);
-				}
+			foreach (GameObject g in GameObject.all.Where(g => g.transform.parent == null).ToArray()) {
+				Object.Destroy(g);
 			}
 			builders[active.name]();
 		}

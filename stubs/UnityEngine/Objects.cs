@@ -8,7 +8,25 @@ using System.Threading;
 
 namespace UnityEngine {
 	public class Object {
-		public virtual string name { get; set; }
+		string mName;
+		// A destroyed object equals null, and its name and transform throw, as in Unity.
+		internal bool destroyed;
+
+		public virtual string name {
+			get { return destroyed ? throw new MissingReferenceException() : mName; }
+			set { mName = value; }
+		}
+
+		public static bool operator ==(Object a, Object b) {
+			if ((object)a == null || (object)b == null) {
+				return ((object)a == null || a.destroyed) && ((object)b == null || b.destroyed);
+			}
+			return ReferenceEquals(a, b);
+		}
+
+		public static bool operator !=(Object a, Object b) {
+			return !(a == b);
+		}
 
 		// Copies the prefab's whole hierarchy; references inside it point at the copies.
 		public static Object Instantiate(Object original) {
@@ -46,11 +64,16 @@ namespace UnityEngine {
 		}
 
 		public static void Destroy(Object obj) {
+			if (obj == null) {
+				return;
+			}
 			if (obj is GameObject g) {
 				g.leave();
 				g.transform.parent = null;
+				g.destroy();
 			} else if (obj is Component c) {
 				c.gameObject.components.Remove(c);
+				c.destroyed = true;
 			}
 		}
 
@@ -66,19 +89,23 @@ namespace UnityEngine {
 	public class GameObject : Object {
 		internal static List<GameObject> all = new List<GameObject>();
 		internal List<Component> components = new List<Component>();
-		public Transform transform;
+		Transform mTransform;
 		public bool activeSelf { get; private set; } = true;
 
 		public GameObject(string name) {
 			this.name = name;
-			transform = new Transform();
-			transform.gameObject = this;
-			components.Add(transform);
+			mTransform = new Transform();
+			mTransform.gameObject = this;
+			components.Add(mTransform);
 			all.Add(this);
 		}
 
+		public Transform transform {
+			get { return destroyed ? throw new MissingReferenceException() : mTransform; }
+		}
+
 		public bool activeInHierarchy {
-			get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
+			get { return activeSelf && (mTransform.parent == null || mTransform.parent.gameObject.activeInHierarchy); }
 		}
 
 		// An object made active in the scene awakes its never-awoken scripts at once, as Unity does.
@@ -126,6 +153,16 @@ namespace UnityEngine {
 			}
 		}
 
+		internal void destroy() {
+			foreach (Component c in components) {
+				c.destroyed = true;
+			}
+			destroyed = true;
+			foreach (Transform child in mTransform.children) {
+				child.gameObject.destroy();
+			}
+		}
+
 		internal GameObject copy(Dictionary<object, object> map) {
 			GameObject c = new GameObject(name);
 			c.activeSelf = activeSelf;
@@ -164,6 +201,11 @@ namespace UnityEngine {
 
 		public T GetComponent<T>() {
 			return gameObject.GetComponent<T>();
+		}
+	}
+
+	public class MissingReferenceException : Exception {
+		public MissingReferenceException() : base("The object has been destroyed but is still used.") {
 		}
 	}
 

@@ -34,7 +34,7 @@ namespace UnityEngine {
 		}
 
 		public string text {
-			get { return isDone ? reply.Result[0] : ""; }
+			get { return isDone ? reply.Result[0] : throw new InvalidOperationException("WWW is still downloading."); }
 		}
 
 		public string error {
