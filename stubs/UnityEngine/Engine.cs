@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.Linq;
 
 namespace UnityEngine {
 	public static class Time {
@@ -185,8 +184,10 @@ namespace UnityEngine.SceneManagement {
 		internal static void loadPending() {
 			active.name = pending;
 			pending = null;
-			foreach (GameObject g in GameObject.all.Where(g => g.transform.parent == null).ToArray()) {
-				Object.Destroy(g);
+			foreach (GameObject g in GameObject.all.ToArray()) {
+				if (g.transform.parent == null) {
+					Object.Destroy(g);
+				}
 			}
 			builders[active.name]();
 		}

@@ -9,7 +9,7 @@ using System.Threading;
 namespace UnityEngine {
 	public class Object {
 		string mName;
-		// A destroyed object equals null, and its name and transform throw, as in Unity.
+		// A destroyed game object equals null, and its name and transform throw, as in Unity.
 		internal bool destroyed;
 
 		public virtual string name {
@@ -70,10 +70,9 @@ namespace UnityEngine {
 			if (obj is GameObject g) {
 				g.leave();
 				g.transform.parent = null;
-				g.destroy();
+				g.destroyed = true;
 			} else if (obj is Component c) {
 				c.gameObject.components.Remove(c);
-				c.destroyed = true;
 			}
 		}
 
@@ -150,16 +149,6 @@ namespace UnityEngine {
 			all.Remove(this);
 			foreach (Transform child in transform.children.ToArray()) {
 				child.gameObject.leave();
-			}
-		}
-
-		internal void destroy() {
-			foreach (Component c in components) {
-				c.destroyed = true;
-			}
-			destroyed = true;
-			foreach (Transform child in mTransform.children) {
-				child.gameObject.destroy();
 			}
 		}
 
