@@ -9,7 +9,7 @@ using System;
 /// </summary>
 public class Chat : MonoBehaviour {
 	public Transform parent;
-	System.Xml.XmlDocument getXml = new XmlDocument();
+	XmlDocument getXml = new XmlDocument();
 	public Transform chatTransform;
 	public Transform rootTransform;
 	public UIPanel scrollPanel;
@@ -239,7 +239,7 @@ public class Chat : MonoBehaviour {
 				belowMessage = newEntry;
 				go.Add(newEntry);
 
-				scrollView.MoveRelative(new Vector3(0, (float)(newEntry.GetComponent<chatMessageEach>().message.height + 45)));
+				scrollView.MoveRelative(new Vector3(0, newEntry.GetComponent<chatMessageEach>().message.height + 45));
 			}
 		}
 		
@@ -260,7 +260,7 @@ public class Chat : MonoBehaviour {
 		msg.Add (new chatMsgList(int.Parse(id),User.RUNNING_ID,User.username,message,date));
 		
 		lastIDReaded = id;
-		scrollView.MoveRelative(new Vector3(0, (float)(newEntry.GetComponent<chatMessageEach>().message.height + 45)));
+		scrollView.MoveRelative(new Vector3(0, newEntry.GetComponent<chatMessageEach>().message.height + 45));
 		newEntry.GetComponent<UISprite>().leftAnchor.Set(scrollView.transform, 0, 5);
 		newEntry.GetComponent<UISprite>().rightAnchor.Set(scrollView.transform, 1, -5);
 		if(premium){

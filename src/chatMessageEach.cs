@@ -54,8 +54,8 @@ public class chatMessageEach : MonoBehaviour {
 	}
 	void wakeGO(){
 		GOs [0].transform.localPosition = new Vector3 (-222, -15);
-		GOs [1].transform.localPosition = new Vector3 (229.000f, -15);
+		GOs [1].transform.localPosition = new Vector3 (229, -15);
 		GOs [2].transform.localPosition = new Vector3 (-238, -31);
-		GOs [3].transform.localPosition = new Vector3 (-233.000f, -14.000f);
+		GOs [3].transform.localPosition = new Vector3 (-233, -14);
 	}
 }
