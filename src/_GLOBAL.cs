@@ -135,7 +135,7 @@ public class _GLOBAL : MonoBehaviour {
 	public static float incarcatura(int cc, int viteza, int cai, int damage, int adaos) {
 		int greutatePietre = adaos * 1000;
 		int deformation_damage = 100 - (damage / 2);
-		float real_weigth = ((greutatePietre) + (cc) + (viteza * 20) + (cai * 15)) / 100f * deformation_damage;
+		float real_weigth = (greutatePietre + cc + viteza * 20 + cai * 15) / 100f * deformation_damage;
 		return real_weigth / 1000;
 	}
 
