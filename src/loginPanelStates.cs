@@ -78,8 +78,8 @@ public class loginPanelStates : MonoBehaviour {
 		banned.GetComponent<TweenAlpha>().Toggle();
 		responsePanel = "bannedUser";
 	}
-	public void toggleBanned(string returining) {
-		banned.GetComponent<UILabel>().text = _GLOBAL.bannedMsgLogin(returining);
+	public void toggleBanned(string returning) {
+		banned.GetComponent<UILabel>().text = _GLOBAL.bannedMsgLogin(returning);
 		banned.GetComponent<TweenAlpha>().Toggle();
 		responsePanel = "bannedUser";
 	}

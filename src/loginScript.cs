@@ -19,8 +19,8 @@ public class loginScript : MonoBehaviour {
 	public void loginLogic() {
 		if(!canSendLogin) { return; }
 
-		string dat = System.DateTime.Now.ToString ("HH:mm:ss 'GMT': zz");
-		string dat2 = System.DateTime.Now.ToString ("dd-MM-yyyy");
+		string time = System.DateTime.Now.ToString ("HH:mm:ss 'GMT': zz");
+		string date = System.DateTime.Now.ToString ("dd-MM-yyyy");
 		
 		if(!acceptToS.isOn) {
 			GameObject.FindObjectOfType<newLoginMsg>().printLoginMessage(labels.must_accept_tos);
@@ -32,7 +32,7 @@ public class loginScript : MonoBehaviour {
 		form.AddField("password",password.text);
 		form.AddField("uniqueClientID",_GLOBAL.uniqueClientID);
 		form.AddField("unityVersionNumber",_GLOBAL.versionNumber);
-		form.AddField("unityTime", dat + " - " + dat2);
+		form.AddField("unityTime", time + " - " + date);
 		form.AddField("displaySettings",Screen.width+"x"+Screen.height+" - "+ _GLOBAL.DeviceDiagonalSizeInInches().ToString("N2"));
 		
 		#if UNITY_IOS
