@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Jobs 9 to 21: the game scene.
+// The game scene.
 [Collection("game")]
 public class GameTests : Play {
 	static string text(string name) {

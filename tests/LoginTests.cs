@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 1 to 8: the login scene.
+// The login scene.
 [Collection("game")]
 public class LoginTests : Play {
 	// The text of the labels field of that name.

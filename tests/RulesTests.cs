@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Job 22: the public rules of _GLOBAL.
+// The public rules of _GLOBAL.
 [Collection("game")]
 public class RulesTests : Play {
 	[Theory]
